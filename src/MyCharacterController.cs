@@ -127,9 +127,7 @@ public class MyCharacterController : MonoBehaviour
     void RotateBody(Vector3 direction, GameObject mesh)
     {
         newRotation = Quaternion.LookRotation(direction);
-        // Time.time grows with play time, so after the first second t exceeds 1 and the turn snaps
-        // straight to the new facing.
-        mesh.transform.rotation = Quaternion.Slerp(mesh.transform.rotation, newRotation, Time.time * rotationSpeed);
+        mesh.transform.rotation = Quaternion.Slerp(mesh.transform.rotation, newRotation, Time.deltaTime * rotationSpeed);
     }
 
     void UpdateAbility()
@@ -144,15 +142,13 @@ public class MyCharacterController : MonoBehaviour
         
         if (isInRage)
         {
-            // Both sockets face the same way, so this applies two dash impulses and the first call
-            // already resets the rage.
             ActionDash(darkSocket);
-            ActionDash(lightSocket);
         }
         else
         {
             ActionJump();
         }
+        gameManager.playerIsInRage = isInRage;
     }
 
     void ActionJump()

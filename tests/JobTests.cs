@@ -60,14 +60,15 @@ public class JobTests
     [Fact]
     public void RunMovesAlongTheSwappedAxesAndTurnsTheSockets()
     {
-        Level(new[] { "space" }.Concat(Enumerable.Repeat("w a", 50)).ToArray());
+        Level("space", "wait 60", "w a");
 
         Assert.Equal(new Vector3(5, 6, -5), Velocity);
         foreach (string form in new[] { "Dark", "Light" })
         {
+            // One frame turns a tenth (deltaTime * rotationSpeed) of the way from +z to (1, 0, -1).
             Vector3 facing = Named(form + "Socket").transform.rotation * Vector3.forward;
-            Assert.Equal(Math.Sqrt(0.5), facing.x, 2);
-            Assert.Equal(-Math.Sqrt(0.5), facing.z, 2);
+            Assert.Equal(Math.Sin(0.1 * 0.75 * Math.PI), facing.x, 4);
+            Assert.Equal(Math.Cos(0.1 * 0.75 * Math.PI), facing.z, 4);
             Assert.True(Socket(form).bools["Running"]);
         }
 
@@ -112,15 +113,23 @@ public class JobTests
     {
         Level("space", "space", "space", "wait 51", "space");
 
-        Vector3 dash = Velocity - new Vector3(0, 18, 0);
-        Assert.Equal(0, dash.x, 4);
-        Assert.True(dash.z > 0);
-        Assert.Contains("Dash", Socket("Dark").triggers);
+        Assert.Equal(new Vector3(0, 18, 12), Velocity);
+        Assert.Equal(new[] { "Dash" }, Socket("Dark").triggers);
         Assert.Equal(0, Rage);
         AssertForm(true);
 
         Level("space", "space", "space", "wait 51", "space", "wait 100");
         AssertForm(false);
+    }
+
+    [Fact]
+    public void GameManagerHoldsTheRageFlag()
+    {
+        Level("space", "space", "space", "");
+        Assert.True(Named("GameManager").GetComponent<GameManager>().playerIsInRage);
+
+        Level("space", "space", "space", "", "space");
+        Assert.False(Named("GameManager").GetComponent<GameManager>().playerIsInRage);
     }
 
     [Fact]
