@@ -61,7 +61,7 @@ public static class Program
         MyCharacterController player = Object.FindObjectOfType<MyCharacterController>();
         Console.WriteLine(!player ? "menu: " + string.Join(" ", Buttons.Select(b => b.Name))
             : $"t={Time.time:F2} pos={player.transform.position} vel={player.GetComponent<Rigidbody>().velocity} " +
-              $"rage={Named("Slider").GetComponent<Slider>().value} form={(player.gameObject.layer == 10 ? "dark" : "light")} " +
+              $"rage={Named("Slider").GetComponent<Slider>().value} inRage={Object.FindObjectOfType<GameManager>().playerIsInRage} form={(player.gameObject.layer == 10 ? "dark" : "light")} " +
               $"win={Named("Win").activeSelf} lose={Named("Lose").activeSelf}");
     }
 
