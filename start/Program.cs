@@ -25,11 +25,12 @@ public static class Program
             string message = verb == "enter" ? "OnTriggerEnter" : verb == "exit" ? "OnTriggerExit" : verb == "hit" ? "OnCollisionEnter" : null;
             GameObject target = verb == "" ? null : Named(words[1]);
             MyCharacterController player = Object.FindObjectOfType<MyCharacterController>();
+            MainMenu menu = Object.FindObjectOfType<MainMenu>();
             MethodInfo button = Buttons.FirstOrDefault(b => verb == "click" && b.Name == words[1]);
             int frames = 1;
             Action events = null;
-            if (button != null && Object.FindObjectOfType<MainMenu>())
-                events = () => button.Invoke(Object.FindObjectOfType<MainMenu>(), null);
+            if (button != null && menu)
+                events = () => button.Invoke(menu, null);
             else if (message != null && target && player)
                 events = () =>
                 {
