@@ -134,8 +134,10 @@ public static class Program
         Add<FallingPortal>(falling, "startMaterial", Blank("FallingStart"), "brokenMaterial", Blank("FallingBroken"),
             "fallingTime", 1.5f, "meshRenderer", falling.GetComponent<MeshRenderer>(), "rb", Add<Rigidbody>(falling, "useGravity", false));
         foreach (string form in new[] { "Dark", "Light" })
-            Add<Portal>(Solid(form + "Portal", form == "Dark" ? -2 : 2, 3, 20, 2, 3), "isADarkPortal", form == "Dark",
-                "DarkPortalMaterial", Blank("DarkPortal"), "LightPortalMaterial", Blank("LightPortal"),
-                "meshRenderer", Named(form + "Portal").GetComponent<MeshRenderer>());
+        {
+            GameObject portal = Solid(form + "Portal", form == "Dark" ? -2 : 2, 3, 20, 2, 3);
+            Add<Portal>(portal, "isADarkPortal", form == "Dark", "DarkPortalMaterial", Blank("DarkPortal"),
+                "LightPortalMaterial", Blank("LightPortal"), "meshRenderer", portal.GetComponent<MeshRenderer>());
+        }
     }
 }
