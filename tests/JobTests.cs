@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Program;
 
 // One class, so that the tests run one at a time: the engine is one.
 public class JobTests
@@ -20,8 +21,6 @@ public class JobTests
 
     // Loads the level and runs its first frame, where Start places the player.
     private static string Level(params string[] lines) => Play(new[] { "click PlayGame", "" }.Concat(lines).ToArray());
-
-    private static GameObject Named(string name) => Program.Named(name);
 
     private static Vector3 Position(string name) => Named(name).transform.position;
 
@@ -111,7 +110,7 @@ public class JobTests
     [Fact]
     public void DashPushesAlongTheFacingAndTurnsLightAfterTwoSeconds()
     {
-        Level("space", "space", "space", "wait 51", "space");
+        Level("space", "space", "space", "wait 51", "space", "");
 
         Assert.Equal(new Vector3(0, 18, 12), Velocity);
         Assert.Equal(new[] { "Dash" }, Socket("Dark").triggers);
