@@ -55,6 +55,7 @@ public class MyCharacterController : MonoBehaviour
     private float zMov;
     
     private Vector3 direction;
+    private float dashEnd;
     private Quaternion newRotation;
 
     private void Awake()
@@ -105,7 +106,10 @@ public class MyCharacterController : MonoBehaviour
         
         // Only horizontal velocity is overwritten; keeping the y value preserves gravity and jump
         // impulses.
-        rb.velocity = direction + new Vector3( 0, rb.velocity.y, 0);
+        if (Time.time >= dashEnd)
+        {
+            rb.velocity = direction + new Vector3( 0, rb.velocity.y, 0);
+        }
         
         // Zeroing spin stops the sphere rolling from contact friction.
         rb.angularVelocity = Vector3.zero;
@@ -179,6 +183,7 @@ public class MyCharacterController : MonoBehaviour
             // no rotated parent.
             Vector3 dir = (mesh.transform.localRotation * Vector3.forward);
             rb.AddForce(dir * dashForce, ForceMode.Impulse);
+            dashEnd = Time.time + 0.5f;
             rageValue = 0;
             rageSlider.value = rageValue;
             isInRage = false;
