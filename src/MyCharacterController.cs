@@ -64,13 +64,13 @@ public class MyCharacterController : MonoBehaviour
         transform.position = new Vector3(0.22f, 0.71f, - 29.29f);
         rb = GetComponent<Rigidbody>();
         sphereCollider = GetComponent<SphereCollider>();
-        gameManager = FindObjectOfType<GameManager>().GetComponent<GameManager>();
+        gameManager = FindObjectOfType<GameManager>();
         // Child 0 must be the dark socket and child 1 the light socket; Start relies on the same
         // order.
         animatorDark = gameObject.transform.GetChild(0).gameObject.GetComponent<Animator>();
         animatorLight = gameObject.transform.GetChild(1).gameObject.GetComponent<Animator>();
-        light = lightForm.gameObject.transform.GetChild(1).gameObject.GetComponent<Renderer>();
-        dark = darkForm.gameObject.transform.GetChild(1).gameObject.GetComponent<Renderer>();
+        light = lightForm.transform.GetChild(1).gameObject.GetComponent<Renderer>();
+        dark = darkForm.transform.GetChild(1).gameObject.GetComponent<Renderer>();
         rageValue = 0;
         rageSlider.value = rageValue;
         isInRage = false;
@@ -197,12 +197,12 @@ public class MyCharacterController : MonoBehaviour
     {
         if (isInRage)
         {
-            lightForm.gameObject.transform.localPosition = new Vector3(-0.038f, -0.5f, -0.09f);
+            lightForm.transform.localPosition = new Vector3(-0.038f, -0.5f, -0.09f);
             Invoke("TurnDark", speed);
         }
         else
         {
-            lightForm.gameObject.transform.localPosition = new Vector3(0, -0.537f, 0);
+            lightForm.transform.localPosition = new Vector3(0, -0.537f, 0);
             Invoke("TurnLight", speed);
         }
     }
@@ -250,7 +250,7 @@ public class MyCharacterController : MonoBehaviour
             // Saved into the asset so a reload after death respawns here.
             SpawnPoint.Check = other.gameObject.transform.position;
 
-            if (other.transform.gameObject.GetComponent<EndPortal>())
+            if (other.gameObject.GetComponent<EndPortal>())
             {
                 Win.SetActive(true);
                 Invoke("YouWin", 2);
