@@ -181,8 +181,7 @@ public class MyCharacterController : MonoBehaviour
             animatorDark.SetTrigger("Dash");
             // localRotation is used as a world direction, which only matches while the player has
             // no rotated parent.
-            Vector3 dir = (mesh.transform.localRotation * Vector3.forward);
-            rb.AddForce(dir * dashForce, ForceMode.Impulse);
+            rb.AddForce(mesh.transform.localRotation * Vector3.forward * dashForce, ForceMode.Impulse);
             dashEnd = Time.time + 0.5f;
             rageValue = 0;
             rageSlider.value = rageValue;
