@@ -192,17 +192,17 @@ public class MyCharacterController : MonoBehaviour
         }
     }
     
-    void Change(float speed)
+    void Change(float delay)
     {
         if (isInRage)
         {
             lightForm.transform.localPosition = new Vector3(-0.038f, -0.5f, -0.09f);
-            Invoke("TurnDark", speed);
+            Invoke("TurnDark", delay);
         }
         else
         {
             lightForm.transform.localPosition = new Vector3(0, -0.537f, 0);
-            Invoke("TurnLight", speed);
+            Invoke("TurnLight", delay);
         }
     }
 
