@@ -56,7 +56,6 @@ public class MyCharacterController : MonoBehaviour
     
     private Vector3 direction;
     private float dashEnd;
-    private Quaternion newRotation;
 
     private void Awake()
     {
@@ -130,8 +129,7 @@ public class MyCharacterController : MonoBehaviour
 
     void RotateBody(Vector3 direction, GameObject mesh)
     {
-        newRotation = Quaternion.LookRotation(direction);
-        mesh.transform.rotation = Quaternion.Slerp(mesh.transform.rotation, newRotation, Time.deltaTime * rotationSpeed);
+        mesh.transform.rotation = Quaternion.Slerp(mesh.transform.rotation, Quaternion.LookRotation(direction), Time.deltaTime * rotationSpeed);
     }
 
     void UpdateAbility()
